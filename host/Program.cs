@@ -15,6 +15,7 @@ namespace WCFdeber
         {
             Uri direccion = new Uri(args.Length > 0 ? args[0] : "http://localhost:8080/WCFproductos.svc");
             WebServiceHost host = new WebServiceHost(typeof(WCFproductos), direccion);
+            // Exact host name matching listens on the address that the host name gives, not on all.
             host.AddServiceEndpoint(typeof(IWCFproductos), new WebHttpBinding { HostNameComparisonMode = HostNameComparisonMode.Exact }, "");
             host.Open();
             Console.WriteLine("Serving " + direccion);
