@@ -94,25 +94,12 @@ def rpc_params(data, pos):
             size = data[pos + 2]
             value = int.from_bytes(data[pos + 3:pos + 3 + size], "little", signed=True) if size else None
             pos += 3 + size
-        elif kind in (0xE7, 0xEF):
-            maximum, = struct.unpack_from("<H", data, pos + 1)
-            pos += 8
-            if maximum == 0xFFFF:
-                total, = struct.unpack_from("<Q", data, pos)
-                pos, chunks = pos + 8, bytearray()
-                while total != 2**64 - 1:
-                    size, = struct.unpack_from("<I", data, pos)
-                    chunks += data[pos + 4:pos + 4 + size]
-                    pos += 4 + size
-                    if size == 0:
-                        break
-                value = None if total == 2**64 - 1 else chunks.decode("utf-16-le")
-            else:
-                size, = struct.unpack_from("<H", data, pos)
-                value = None if size == 0xFFFF else data[pos + 2:pos + 2 + size].decode("utf-16-le")
-                pos += 2 + (0 if size == 0xFFFF else size)
+        elif kind == 0xE7 and data[pos + 1:pos + 3] != b"\xff\xff":
+            size, = struct.unpack_from("<H", data, pos + 8)
+            value = None if size == 0xFFFF else data[pos + 10:pos + 10 + size].decode("utf-16-le")
+            pos += 10 + (0 if size == 0xFFFF else size)
         else:
-            raise ValueError("parameter type 0x%02X is not served" % kind)
+            raise ValueError("parameter type 0x%02X (or nvarchar(max)) is not served" % kind)
         params[name.lstrip("@") or str(len(params))] = value
     return params
 
