@@ -106,16 +106,16 @@ def rpc_params(data, pos):
 
 class Connection(socketserver.BaseRequestHandler):
     def receive(self):
-        kind, data = None, bytearray()
+        """Reads one message, packet by packet: its type and payload, or None at the end."""
+        data = bytearray()
         while True:
             header = self.read(8)
             if header is None:
                 return None, None
             length, = struct.unpack(">H", header[2:4])
             data += self.read(length - 8) or b""
-            kind = header[0]
             if header[1] & 0x01:
-                return kind, bytes(data)
+                return header[0], bytes(data)
 
     def read(self, size):
         data = b""
