@@ -20,7 +20,7 @@ namespace WCFdeber
                 List<Empleado> listaempleado = new List<Empleado>();
                 // Employees come from the panaderiaIntegracion catalog. Customers and sales come
                 // from panaderiaSistema on the other server.
-                SqlConnection conexion = new SqlConnection("workstation id=inventory-db.example;packet size=4096;user id=YOUR_INVENTORY_DB_USER;pwd=YOUR_INVENTORY_DB_PASSWORD;data source=inventory-db.example;persist security info=False;initial catalog=panaderiaIntegracion");
+                using SqlConnection conexion = new SqlConnection("workstation id=inventory-db.example;packet size=4096;user id=YOUR_INVENTORY_DB_USER;pwd=YOUR_INVENTORY_DB_PASSWORD;data source=inventory-db.example;persist security info=False;initial catalog=panaderiaIntegracion");
                 SqlCommand comando = new SqlCommand();
                 comando.Connection = conexion;
                 conexion.Open();
@@ -57,8 +57,7 @@ namespace WCFdeber
                         listaempleado.Add(empleado);
                     }
                 }
-                // Close is skipped when a step above throws, so the connection stays open until it
-                // is collected.
+                // The using declaration closes the connection also when a step above throws.
                 conexion.Close();
                 return listaempleado;
             }
@@ -77,7 +76,7 @@ namespace WCFdeber
             try
             {
                 List<Cliente> listaCliente = new List<Cliente>();
-                SqlConnection conexion = new SqlConnection("workstation id=sales-db.example;packet size=4096;user id=YOUR_SALES_DB_USER;pwd=YOUR_SALES_DB_PASSWORD;data source=sales-db.example;persist security info=False;initial catalog=panaderiaSistema");
+                using SqlConnection conexion = new SqlConnection("workstation id=sales-db.example;packet size=4096;user id=YOUR_SALES_DB_USER;pwd=YOUR_SALES_DB_PASSWORD;data source=sales-db.example;persist security info=False;initial catalog=panaderiaSistema");
                 SqlCommand comando = new SqlCommand();
                 comando.Connection = conexion;
                 conexion.Open();
@@ -133,7 +132,7 @@ namespace WCFdeber
             try
             {
                 List<Empleado> listaempleado = new List<Empleado>();
-                SqlConnection conexion = new SqlConnection("workstation id=inventory-db.example;packet size=4096;user id=YOUR_INVENTORY_DB_USER;pwd=YOUR_INVENTORY_DB_PASSWORD;data source=inventory-db.example;persist security info=False;initial catalog=panaderiaIntegracion");
+                using SqlConnection conexion = new SqlConnection("workstation id=inventory-db.example;packet size=4096;user id=YOUR_INVENTORY_DB_USER;pwd=YOUR_INVENTORY_DB_PASSWORD;data source=inventory-db.example;persist security info=False;initial catalog=panaderiaIntegracion");
                 SqlCommand comando = new SqlCommand();
                 comando.Connection = conexion;
                 conexion.Open();
@@ -179,7 +178,7 @@ namespace WCFdeber
             {
                 List<Producto> lispro = new List<Producto>();
 
-                SqlConnection conexion = new SqlConnection("workstation id=inventory-db.example;packet size=4096;user id=YOUR_INVENTORY_DB_USER;pwd=YOUR_INVENTORY_DB_PASSWORD;data source=inventory-db.example;persist security info=False;initial catalog=panaderiaIntegracion");
+                using SqlConnection conexion = new SqlConnection("workstation id=inventory-db.example;packet size=4096;user id=YOUR_INVENTORY_DB_USER;pwd=YOUR_INVENTORY_DB_PASSWORD;data source=inventory-db.example;persist security info=False;initial catalog=panaderiaIntegracion");
                 SqlCommand comando = new SqlCommand();
                 comando.Connection = conexion;
                 conexion.Open();
@@ -225,7 +224,7 @@ namespace WCFdeber
             try
             {
                 List<CantidadCSucursal> listacsuc = new List<CantidadCSucursal>();
-                SqlConnection conexion = new SqlConnection("workstation id=sales-db.example;packet size=4096;user id=YOUR_SALES_DB_USER;pwd=YOUR_SALES_DB_PASSWORD;data source=sales-db.example;persist security info=False;initial catalog=panaderiaSistema");
+                using SqlConnection conexion = new SqlConnection("workstation id=sales-db.example;packet size=4096;user id=YOUR_SALES_DB_USER;pwd=YOUR_SALES_DB_PASSWORD;data source=sales-db.example;persist security info=False;initial catalog=panaderiaSistema");
                 SqlCommand comando = new SqlCommand();
                 comando.Connection = conexion;
                 conexion.Open();
@@ -289,7 +288,7 @@ ORDER BY cantidad_CompraEnSucursal DESC";
             try
             {
                 List<CantidadCSucursal> listacsuc = new List<CantidadCSucursal>();
-                SqlConnection conexion = new SqlConnection("workstation id=sales-db.example;packet size=4096;user id=YOUR_SALES_DB_USER;pwd=YOUR_SALES_DB_PASSWORD;data source=sales-db.example;persist security info=False;initial catalog=panaderiaSistema");
+                using SqlConnection conexion = new SqlConnection("workstation id=sales-db.example;packet size=4096;user id=YOUR_SALES_DB_USER;pwd=YOUR_SALES_DB_PASSWORD;data source=sales-db.example;persist security info=False;initial catalog=panaderiaSistema");
                 SqlCommand comando = new SqlCommand();
                 comando.Connection = conexion;
                 conexion.Open();
@@ -348,7 +347,7 @@ ORDER BY cantidad_CompraEnSucursal DESC
             try
             {
                 List<Cliente> listaCliente = new List<Cliente>();
-                SqlConnection conexion = new SqlConnection("workstation id=sales-db.example;packet size=4096;user id=YOUR_SALES_DB_USER;pwd=YOUR_SALES_DB_PASSWORD;data source=sales-db.example;persist security info=False;initial catalog=panaderiaSistema");
+                using SqlConnection conexion = new SqlConnection("workstation id=sales-db.example;packet size=4096;user id=YOUR_SALES_DB_USER;pwd=YOUR_SALES_DB_PASSWORD;data source=sales-db.example;persist security info=False;initial catalog=panaderiaSistema");
                 SqlCommand comando = new SqlCommand();
                 comando.Connection = conexion;
                 conexion.Open();
