@@ -3,8 +3,8 @@ using System.Runtime.Serialization;
 namespace WCFdeber
 {
     /// <summary>
-    /// One employee row. COD_EMP is never filled by the queries below, so it always serializes as
-    /// 0.
+    /// One employee row. COD_EMP is never filled by the service's queries, so it always serializes
+    /// as 0.
     /// </summary>
     public class Empleado
     {
